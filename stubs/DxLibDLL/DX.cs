@@ -123,7 +123,7 @@ namespace DxLibDLL
 
 		public static int DxLib_End()
 		{
-			if (window != null)
+			if (window != null && !closed)
 				window.Close();
 			closed = true;
 			return 0;

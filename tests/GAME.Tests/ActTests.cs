@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using DxLibDLL;
 using Xunit;
@@ -56,6 +57,19 @@ namespace cast_a_net
 			Keys(決定);
 			GAME.Event_Act();
 			TypeOut();
+		}
+
+		// The decide key does nothing for these frames, and after them gives the result.
+		static void WaitThenDecide(Func<int> act, int frames, int result)
+		{
+			Keys(決定);
+			for(int i = 0; i < frames; i++)
+			{
+				Assert.Equal(I結果＿継続, act());
+			}
+			Keys(0);
+			Keys(決定);
+			Assert.Equal(result, act());
 		}
 
 		[Fact]
@@ -167,14 +181,7 @@ namespace cast_a_net
 			Answer();
 			Answer();
 			Assert.Equal(I状態＿ゲームクリア, State);
-			Keys(決定);
-			for(int i = 0; i < 480; i++)
-			{
-				Assert.Equal(I結果＿継続, GAME.Clear_Act());
-			}
-			Keys(0);
-			Keys(決定);
-			Assert.Equal(1, GAME.Clear_Act());
+			WaitThenDecide(GAME.Clear_Act, 480, 1);
 
 			// From 10 minutes on the time scores nothing.
 			Start();
@@ -200,14 +207,7 @@ namespace cast_a_net
 			}
 			Assert.Equal(I状態＿ゲームオーバー, State);
 			Assert.True(GAME.plプレイヤー.GetY() > GAME.Iマップ高 * GAME.Iチップサイズ);
-			Keys(決定);
-			for(int i = 0; i < 60; i++)
-			{
-				Assert.Equal(I結果＿継続, GAME.Over_Act());
-			}
-			Keys(0);
-			Keys(決定);
-			Assert.Equal(2, GAME.Over_Act());
+			WaitThenDecide(GAME.Over_Act, 60, 2);
 			Keys(DX.PAD_INPUT_DOWN);
 			GAME.Over_Act();
 			Keys(決定);
