@@ -207,7 +207,8 @@ namespace DxLibDLL
 			screen.TranslateTransform(x, y);
 			screen.RotateTransform((float)(angle * 180.0 / Math.PI));
 			screen.ScaleTransform(turn ? -scaleX : scaleX, scaleY);
-			screen.DrawImage(image, new Rectangle(-originX, -originY, image.Width, image.Height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, attributes);
+			using (attributes)
+				screen.DrawImage(image, new Rectangle(-originX, -originY, image.Width, image.Height), 0, 0, image.Width, image.Height, GraphicsUnit.Pixel, attributes);
 			screen.ResetTransform();
 			return 0;
 		}
