@@ -103,7 +103,9 @@ namespace cast_a_net
 				Assert.Equal(2, map[y, 0]);
 				Assert.Equal(2, map[y, 26]);
 			}
-			Assert.All(Enumerable.Range(1, 25), x => Assert.Equal(1, map[179, x]));
+			// The floor, with a pit against the right wall.
+			Assert.All(Enumerable.Range(1, 22), x => Assert.Equal(1, map[179, x]));
+			Assert.All(Enumerable.Range(23, 3), x => Assert.Equal(0, map[179, x]));
 			Assert.Contains(GAME.IＢＬ＿ジェム５, map.Cast<int>());
 			Assert.Equal(80, GAME.plプレイヤー.GetX());
 			Assert.Equal(5664, GAME.plプレイヤー.GetY());
@@ -193,17 +195,13 @@ namespace cast_a_net
 		}
 
 		[Fact]
-		public void FallingOutOfTheMapIsGameOverAndItsItemsRetryOrGoToTheTitle()
+		public void RunningRightIntoTheShippedPitIsGameOverAndItsItemsRetryOrGoToTheTitle()
 		{
 			Start();
 			Set("iゲーム状態", I状態＿プレイ);
-			for(int x = 1; x < 5; x++)
+			for(int i = 0; i < 600 && State == I状態＿プレイ; i++)
 			{
-				GAME.iマップデータ[179, x] = 0;
-			}
-			for(int i = 0; i < 200 && State == I状態＿プレイ; i++)
-			{
-				Play(0, 1);
+				Play(DX.PAD_INPUT_RIGHT, 1);
 			}
 			Assert.Equal(I状態＿ゲームオーバー, State);
 			Assert.True(GAME.plプレイヤー.GetY() > GAME.Iマップ高 * GAME.Iチップサイズ);
