@@ -1027,6 +1027,7 @@ namespace cast_a_net {
                 FileRead_close(iファイルハンドル);
             }
             catch(Exception e){
+                FileRead_close(iファイルハンドル);
                 System.Windows.Forms.MessageBox.Show("マップデータ読み込み失敗\n" + e.ToString(), "エラー"); // 出力
                 return -1;
             }

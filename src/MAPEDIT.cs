@@ -389,24 +389,25 @@ namespace cast_a_net
 			//catch文の後ろにfinally{処理}を追記すると必ず最後に処理が実行される
 			try
 			{
-				fs = new FileStream("data\\UserMap.csv", FileMode.Create, FileAccess.Write);
-				sw = new StreamWriter(fs, Encoding.GetEncoding("Shift_JIS"));
-
-				for(int iY = 0; iY < 180; iY++)
+				using(fs = new FileStream("data\\UserMap.csv", FileMode.Create, FileAccess.Write))
+				using(sw = new StreamWriter(fs, Encoding.GetEncoding("Shift_JIS")))
 				{
-					//行データクリア
-					lineＳ = String.Empty;
-					for(int iX = 0; iX < 27; iX++)
+					for(int iY = 0; iY < 180; iY++)
 					{
-						lineＳ += iマップデータ[iY, iX].ToString();
-						if(iX != 26)
+						//行データクリア
+						lineＳ = String.Empty;
+						for(int iX = 0; iX < 27; iX++)
 						{
-							lineＳ += ",";
+							lineＳ += iマップデータ[iY, iX].ToString();
+							if(iX != 26)
+							{
+								lineＳ += ",";
+							}
 						}
-					}
 
-					//ファイルに書き込む
-					sw.WriteLine(lineＳ); 
+						//ファイルに書き込む
+						sw.WriteLine(lineＳ); 
+					}
 				}
 			}
 			catch(Exception e)

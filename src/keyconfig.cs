@@ -238,13 +238,15 @@ namespace cast_a_net
 			StreamWriter sw;
 			try
 			{
-				fs = new FileStream("data\\KeyConfig.csv", FileMode.Create, FileAccess.Write);
-				sw = new StreamWriter(fs, Encoding.GetEncoding("Shift_JIS"));
-				// The header starts with # so that the reader skips it.
-				sw.WriteLine("#番号,値,備考");
-				for(int i = 0; i < Iキー数; i++)
+				using(fs = new FileStream("data\\KeyConfig.csv", FileMode.Create, FileAccess.Write))
+				using(sw = new StreamWriter(fs, Encoding.GetEncoding("Shift_JIS")))
 				{
-					sw.WriteLine(i.ToString() + "," + iキー[i].ToString() + "," + Sボタン名[i]);
+					// The header starts with # so that the reader skips it.
+					sw.WriteLine("#番号,値,備考");
+					for(int i = 0; i < Iキー数; i++)
+					{
+						sw.WriteLine(i.ToString() + "," + iキー[i].ToString() + "," + Sボタン名[i]);
+					}
 				}
 			}
 			catch(Exception e)
